@@ -161,7 +161,7 @@ namespace LibGoogleTool
 
         #region Constants
 
-        private const string baseUrl = "http://serv-vck.updates.example/cgi-bin/";
+        internal const string baseUrl = "http://serv-vck.updates.example/cgi-bin/";
 
         #endregion
 

@@ -290,7 +290,7 @@ namespace gTaskSync.Outlook
 			// new location, which replaces the reference.
 			if (itemTask != null)
 			{
-			    itemTask = itemTask.Move(folder);
+			    itemTask = (_TaskItem)itemTask.Move(folder);
 			}
 		}//---------------------------------------------
 

@@ -27,6 +27,17 @@ namespace Microsoft.Office.Interop.Outlook {
         [DispId(266)]
         [return: MarshalAs(UnmanagedType.IDispatch)]
         object CreateItem([In] OlItemType ItemType);
+
+        [DispId(272)]
+        [return: MarshalAs(UnmanagedType.Interface)]
+        _NameSpace GetNamespace([In][MarshalAs(UnmanagedType.BStr)] string Type);
+    }
+
+    [TypeIdentifier("00062fff-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Outlook.OlDefaultFolders")]
+    public enum OlDefaultFolders {
+        olFolderDeletedItems = 3,
+        olFolderTasks = 13,
+        olFolderToDo = 28
     }
 
     /// <summary>
@@ -202,6 +213,34 @@ namespace Microsoft.Office.Interop.Outlook {
         [return: MarshalAs(UnmanagedType.Interface)]
         [DispId(95)]
         MAPIFolder Add([In][MarshalAs(UnmanagedType.BStr)] string Name, [Optional][In][MarshalAs(UnmanagedType.Struct)] object Type);
+    }
+
+    [ComImport]
+    [Guid("00063040-0000-0000-C000-000000000046")]
+    [TypeIdentifier]
+    public interface Folders : _Folders {
+    }
+
+    [ComImport]
+    [Guid("00063006-0000-0000-C000-000000000046")]
+    [TypeIdentifier]
+    public interface Folder : MAPIFolder {
+    }
+
+    /// <summary>
+    /// Deriving from IEnumerable lets the items of a folder be walked with foreach.
+    /// </summary>
+    [DefaultMember("Item")]
+    [Guid("00063041-0000-0000-C000-000000000046")]
+    [ComImport]
+    [TypeIdentifier]
+    public interface _Items : IEnumerable {
+    }
+
+    [ComImport]
+    [Guid("00063041-0000-0000-C000-000000000046")]
+    [TypeIdentifier]
+    public interface Items : _Items {
     }
 
     /// <summary>
