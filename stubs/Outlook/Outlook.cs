@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
+using System.Xml;
 using System.Xml.Serialization;
 using HarmonyLib;
 using Microsoft.Office.Interop.Outlook;
@@ -109,7 +110,8 @@ namespace OutlookStandIn {
 
         internal void Write() {
             Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(file)));
-            using (var w = File.Create(file)) xs.Serialize(w, this);
+            using (var w = XmlWriter.Create(file, new XmlWriterSettings { Indent = true, NewLineHandling = NewLineHandling.Entitize }))
+                xs.Serialize(w, this);
         }
 
         internal IEnumerable<FolderData> All(string skip) => Folders.SelectMany(f => f.All(skip));
