@@ -1,0 +1,65 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+
+namespace gTaskSync.Tests
+{
+    /// <summary>
+    /// テストの補助: モーダルダイアログへの応答と、スタンドインのデータファイル.
+    /// </summary>
+    public static class Helpers
+    {
+        public static readonly string Root = FindRoot(AppDomain.CurrentDomain.BaseDirectory);
+
+        private static string FindRoot(string dir)
+        {
+            return Directory.Exists(Path.Combine(dir, "stubs")) ? dir : FindRoot(Path.GetDirectoryName(dir.TrimEnd('/')));
+        }
+
+        /// <summary>
+        /// action の出すモーダルダイアログごとに、input を入力して button を押す. 出たダイアログの文言を返す.
+        /// </summary>
+        public static List<string> Answer(string button, Action action, string input = null)
+        {
+            var seen = new List<string>();
+            using (var timer = new Timer { Interval = 300 }) {
+                timer.Tick += (sender, e) =>
+                {
+                    foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList()) {
+                        var controls = All(form).ToList();
+                        // Mono の MessageBox は本文をコントロールでなくフィールドに持つ
+                        var fields = form.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance).Where(f => f.FieldType == typeof(string));
+                        seen.Add(String.Join("|", controls.Select(c => c.Text).Concat(fields.Select(f => (string)f.GetValue(form)))));
+                        if (input != null) {
+                            controls.OfType<TextBox>().First().Text = input;
+                        }
+                        controls.OfType<Button>().First(b => b.Text == button).PerformClick();
+                    }
+                };
+                timer.Start();
+                action();
+            }
+            return seen;
+        }
+
+        private static IEnumerable<Control> All(Control control)
+        {
+            return control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
+        }
+
+        /// <summary>
+        /// 両スタンドインのデータファイルを空の新しいものにする.
+        /// </summary>
+        public static string NewData()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "gTaskSyncTests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            Environment.SetEnvironmentVariable("GTASKSYNC_GOOGLE_DATA", Path.Combine(dir, "google-tasks.json"));
+            Environment.SetEnvironmentVariable("GTASKSYNC_OUTLOOK_DATA", Path.Combine(dir, "outlook.xml"));
+            return dir;
+        }
+    }
+}
