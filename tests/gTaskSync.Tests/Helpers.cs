@@ -4,6 +4,9 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using Google.Apis.Services;
+using Google.Apis.Tasks.v1;
+using LibGoogleTool;
 
 namespace gTaskSync.Tests
 {
@@ -20,9 +23,9 @@ namespace gTaskSync.Tests
         }
 
         /// <summary>
-        /// action の出すモーダルダイアログごとに、input を入力して button を押す. 出たダイアログの文言を返す.
+        /// action の出すモーダルダイアログに、input を入力して buttons を順に押す. 出たダイアログの文言を返す.
         /// </summary>
-        public static List<string> Answer(string button, Action action, string input = null)
+        public static List<string> Answer(Action action, string input, params string[] buttons)
         {
             var seen = new List<string>();
             using (var timer = new Timer { Interval = 300 }) {
@@ -36,6 +39,7 @@ namespace gTaskSync.Tests
                         if (input != null) {
                             controls.OfType<TextBox>().First().Text = input;
                         }
+                        var button = buttons[Math.Min(seen.Count, buttons.Length) - 1];
                         controls.OfType<Button>().First(b => b.Text == button).PerformClick();
                     }
                 };
@@ -60,6 +64,28 @@ namespace gTaskSync.Tests
             Environment.SetEnvironmentVariable("GTASKSYNC_GOOGLE_DATA", Path.Combine(dir, "google-tasks.json"));
             Environment.SetEnvironmentVariable("GTASKSYNC_OUTLOOK_DATA", Path.Combine(dir, "outlook.xml"));
             return dir;
+        }
+
+        /// <summary>
+        /// スタンドインの Google サービスにつなぐ (サインインは Authorize の代わりに省く).
+        /// </summary>
+        public static Google.Google Google()
+        {
+            global::gTaskSync.Google.Google.Service = new TasksService(new BaseClientService.Initializer());
+            return SingletonBase<Google.Google>.GetInstance();
+        }
+
+        /// <summary>
+        /// Outlook スタンドインの上の Outlook. MAPIFolder は埋め込み相互運用型なので dynamic で扱う.
+        /// </summary>
+        public static dynamic Outlook()
+        {
+            return SingletonBase<Outlook.Outlook>.GetInstance();
+        }
+
+        public static string OutlookXml()
+        {
+            return File.ReadAllText(Environment.GetEnvironmentVariable("GTASKSYNC_OUTLOOK_DATA"));
         }
     }
 }

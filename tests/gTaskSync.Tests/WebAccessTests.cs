@@ -35,7 +35,7 @@ namespace gTaskSync.Tests
         {
             File.WriteAllText(Path.Combine(data, "version.txt"), version);
             var ret = DateTime.MinValue;
-            var seen = Helpers.Answer(button, () => ret = WebAccess.UpdateAccessCheckUpdate(WebAccess.MessageFlag.Normal, installDate, "http://download.example/"));
+            var seen = Helpers.Answer(() => ret = WebAccess.UpdateAccessCheckUpdate(WebAccess.MessageFlag.Normal, installDate, "http://download.example/"), null, button);
             result = ret;
             return seen.ToArray();
         }
