@@ -1,7 +1,9 @@
 using System;
 using System.Diagnostics;
 using System.Drawing;
+using System.Reflection;
 using System.Windows.Forms;
+using log4net;
 
 namespace LibGoogleTool
 {
@@ -10,6 +12,8 @@ namespace LibGoogleTool
     /// </summary>
     public class FrmAboutBox : Form
     {
+        private static readonly ILog logger = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
+
         private Label lblProduct;
         private Label lblVersion;
         private Label lblCopyright;
@@ -28,7 +32,11 @@ namespace LibGoogleTool
 
         private void lnkHomepage_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            Process.Start(this.lnkHomepage.Text);
+            try {
+                Process.Start(this.lnkHomepage.Text);
+            } catch (Exception ex) {
+                logger.Error("Open " + this.lnkHomepage.Text, ex);
+            }
         }
 
         private void InitializeComponent()

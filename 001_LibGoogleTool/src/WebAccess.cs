@@ -53,7 +53,11 @@ namespace LibGoogleTool
             if (lines.Length > 0 && Version.TryParse(lines[0].Trim(), out newest) && newest > AssemblyAccesor.Version) {
                 logger.Info(String.Format("New version {0}", newest));
                 if (MessageBoxEx.Show(String.Format(Properties.Resources.msg_NewVersion, newest), MessageBoxButtons.YesNo, MessageBoxIcon.Information) == DialogResult.Yes) {
-                    Process.Start(url_Download);
+                    try {
+                        Process.Start(url_Download);
+                    } catch (Exception e) {
+                        logger.Error("Open " + url_Download, e);
+                    }
                 }
             } else if (flag == MessageFlag.Normal) {
                 MessageBoxEx.Show(Properties.Resources.msg_LatestVersion, MessageBoxButtons.OK, MessageBoxIcon.Information);

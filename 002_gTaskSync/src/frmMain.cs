@@ -207,8 +207,13 @@ namespace gTaskSync
                 notifyIcon1.ShowBalloonTip(0, Application.ProductName, Properties.Resources.msg_Start, ToolTipIcon.Info);
             }
 
-            taskSync = createTask(Properties.Settings.Default.numSyncIntervalValue);
-            taskSync.Start();
+            // The options dialog opened by the constructor has already started the sync task, and a
+            // second one would sync the same details at the same time.
+            if (taskSync == null)
+            {
+                taskSync = createTask(Properties.Settings.Default.numSyncIntervalValue);
+                taskSync.Start();
+            }
         }
 
         protected override CreateParams CreateParams
