@@ -40,7 +40,7 @@ namespace gTaskSync.Tests
                             controls.OfType<TextBox>().First().Text = input;
                         }
                         var button = buttons[Math.Min(seen.Count, buttons.Length) - 1];
-                        controls.OfType<Button>().First(b => b.Text == button).PerformClick();
+                        controls.OfType<Button>().FirstOrDefault(b => b.Text == button)?.PerformClick();
                     }
                 };
                 timer.Start();
