@@ -426,7 +426,7 @@ namespace gTaskSync
                         // interval.
                         try
                         {
-                            notifyIcon1.Icon = dicIcon[IconType.Sync];
+                            this.BeginInvoke(new Action(() => notifyIcon1.Icon = dicIcon[IconType.Sync]));
 
                             // Only details that synced are kept. A detail whose label is missing
                             // on either side is dropped from the saved list.
@@ -450,19 +450,19 @@ namespace gTaskSync
                             Properties.Settings.Default.SyncDetails = new1;
                             Properties.Settings.Default.Save();
 
-                            notifyIcon1.Icon = dicIcon[IconType.Normal];
+                            this.BeginInvoke(new Action(() => notifyIcon1.Icon = dicIcon[IconType.Normal]));
                         }
                         catch (Exception ex)
                         {
                             logger.Info(ex.ToString());
-                            notifyIcon1.Icon = dicIcon[IconType.Error];
+                            this.BeginInvoke(new Action(() => notifyIcon1.Icon = dicIcon[IconType.Error]));
                         }
 
                     } while (waitTime != 0);
                 }
                 catch (OperationCanceledException)
                 {
-                    notifyIcon1.Icon = dicIcon[IconType.Normal];
+                    this.BeginInvoke(new Action(() => notifyIcon1.Icon = dicIcon[IconType.Normal]));
                     logger.Info("Sync wait Cancel.");
                 }
             });

@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using Google.Apis.Services;
 using Google.Apis.Tasks.v1;
 using LibGoogleTool;
+using Xunit;
 
 namespace gTaskSync.Tests
 {
@@ -24,6 +25,7 @@ namespace gTaskSync.Tests
 
         /// <summary>
         /// action の出すモーダルダイアログに、input を入力して buttons を順に押す. 出たダイアログの文言を返す.
+        /// buttons より多く出たダイアログは閉じて失敗とする.
         /// </summary>
         public static List<string> Answer(Action action, string input, params string[] buttons)
         {
@@ -33,19 +35,29 @@ namespace gTaskSync.Tests
                 {
                     foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList()) {
                         var controls = All(form).ToList();
+                        // ボタンのない待ち画面は自分で閉じる
+                        if (!controls.OfType<Button>().Any()) {
+                            continue;
+                        }
                         // Mono の MessageBox は本文をコントロールでなくフィールドに持つ
                         var fields = form.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance).Where(f => f.FieldType == typeof(string));
                         seen.Add(String.Join("|", controls.Select(c => c.Text).Concat(fields.Select(f => (string)f.GetValue(form)))));
+                        // ボタンを使い切った後のダイアログは閉じて、テストを失敗させる
+                        if (seen.Count > buttons.Length) {
+                            form.Close();
+                            continue;
+                        }
                         if (input != null) {
                             controls.OfType<TextBox>().First().Text = input;
                         }
-                        var button = buttons[Math.Min(seen.Count, buttons.Length) - 1];
+                        var button = buttons[seen.Count - 1];
                         controls.OfType<Button>().FirstOrDefault(b => b.Text == button)?.PerformClick();
                     }
                 };
                 timer.Start();
                 action();
             }
+            Assert.True(seen.Count <= buttons.Length, "Unexpected dialog: " + seen.LastOrDefault());
             return seen;
         }
 
