@@ -36,13 +36,11 @@ namespace gTaskSync
 
 				var tableXml = new XmlSerializer(typeof(SerializableDictionary<string, string>));
 
-				// The stream is not in a using block, so if Deserialize throws the file stays
-				// open.
-				var fs = new FileStream(xmlFileName, FileMode.Open);
-
-				SerializableDictionary<string, string> tableOld = (SerializableDictionary<string, string>)tableXml.Deserialize(fs);
-
-				fs.Close();
+				SerializableDictionary<string, string> tableOld;
+				using (var fs = new FileStream(xmlFileName, FileMode.Open))
+				{
+					tableOld = (SerializableDictionary<string, string>)tableXml.Deserialize(fs);
+				}
 
 				foreach (var item in tableOld)
 				{

@@ -589,6 +589,7 @@ namespace gTaskSync
                         logger.Info(string.Format("GoogleEvent:{0}, Action:{1}", x.Subject, "Add Outlook"));
                         var oItemx = gTaskSync.Outlook.TaskEx.CreateItem(x, oItem);
                         this.LinkDataList.Add(x, oItemx);
+                        oItemx.Dispose();
                         break;
                     case SyncWays.OnlyUpOutlook:
                         logger.Info(string.Format("GoogleEvent:{0}, Action:{1}", x.Subject, "Delete Google"));

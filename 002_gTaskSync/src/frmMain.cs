@@ -293,7 +293,7 @@ namespace gTaskSync
             {
                 taskSyncToken.Cancel();
                 // This blocks the UI thread until the running task sees the cancel. taskSyncToken
-                // stays null until the first task body has started.
+                // stays null until the first task has been made.
                 taskSync.Wait();
             }
 
@@ -393,15 +393,15 @@ namespace gTaskSync
         /// <returns></returns>
         private Task createTask(int waitTime)
         {
+            // A fresh source is made each time a task is made, so a source already cancelled by
+            // an earlier caller does not stop this task, and a cancel before its body starts does.
+            taskSyncToken = new CancellationTokenSource();
+
             //同期処理
             return new Task(() =>
             {
                 try
                 {
-                    // A fresh source is made each time a task body starts, so a source already
-                    // cancelled by an earlier caller does not stop this task.
-                    taskSyncToken = new CancellationTokenSource();
-
                     // With waitTime 0 the wait loop is skipped and the do-while ends after one
                     // pass, so exactly one sync runs.
                     do

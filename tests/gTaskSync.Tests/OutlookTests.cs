@@ -29,6 +29,13 @@ namespace gTaskSync.Tests
         {
             var tasks = (TaskExList<Outlook.TaskEx>)outlook.GetTaskList(outlook.GetDefaultFolderToDo());
             Assert.Equal(new[] { "task", "flagged" }, tasks.Select(t => t.Subject));
+
+            // 完了を戻したメールもフラグ付きのまま残る
+            var mail = tasks.Last();
+            mail.Complete = true;
+            mail.Complete = false;
+            mail.Update();
+            Assert.Contains("flagged", ((TaskExList<Outlook.TaskEx>)outlook.GetTaskList(outlook.GetDefaultFolderToDo())).Select(t => t.Subject));
         }
 
         [Fact]

@@ -45,7 +45,16 @@ namespace gTaskSync.Tests
                 settings.Save();
             }
 
-            Helpers.Answer(() => new frmMain().Dispose(), null, "OK");
+            Helpers.Answer(() =>
+            {
+                using (var form = new frmMain()) {
+                    // オプション画面が始めた同期タスクだけが動く
+                    var task = Field<System.Threading.Tasks.Task>(form, "taskSync");
+                    form.Show();
+                    Assert.Same(task, Field<System.Threading.Tasks.Task>(form, "taskSync"));
+                    form.Close();
+                }
+            }, null, "OK");
 
             Assert.Equal("Outlook Sync", google.GetTaskLabelId("Outlook Sync").Title);
             Assert.Equal(@"\\Outlook\Tasks", Properties.Settings.Default.SyncDetails.Single().OutlookLabel);
@@ -69,6 +78,14 @@ namespace gTaskSync.Tests
                 // アイコンの変更は UI スレッドで反映される
                 var normal = Enum.Parse(typeof(frmMain).GetNestedType("IconType", BindingFlags.NonPublic), "Normal");
                 Assert.Same(Field<IDictionary>(form, "dicIcon")[normal], Field<NotifyIcon>(form, "notifyIcon1").Icon);
+
+                // 作ったばかりで本体がまだ動いていない同期タスクも、取り消せば止まる
+                Field<System.Threading.CancellationTokenSource>(form, "taskSyncToken").Cancel();
+                Field<System.Threading.Tasks.Task>(form, "taskSync").Wait();
+                var task = (System.Threading.Tasks.Task)typeof(frmMain).GetMethod("createTask", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { 1 });
+                Field<System.Threading.CancellationTokenSource>(form, "taskSyncToken").Cancel();
+                task.Start();
+                Assert.True(task.Wait(5000));
                 form.Close();
             }
 

@@ -211,13 +211,14 @@ namespace gTaskSync.Google
 			{
 				try
 				{
-					// A failed Get is taken to mean the stored task is gone, so the item is
-					// inserted again under a new id.
+					// Only a Get answered with Not Found is taken to mean the stored task is gone,
+					// so the item is inserted again under a new id; after any other failure the
+					// update is tried below.
 					Google.Service.Tasks.Get(task.Id, EntryID).Execute();
 				}
-				catch
+				catch (Exception e)
 				{
-					insertFlag = true;
+					insertFlag = (e as global::Google.GoogleApiException)?.HttpStatusCode == System.Net.HttpStatusCode.NotFound;
 				}
 			}
 

@@ -75,7 +75,7 @@ namespace gTaskSync.Outlook
 					if(value)
 						itemMail.FlagStatus = OlFlagStatus.olFlagComplete;
 					else
-						itemMail.FlagStatus = OlFlagStatus.olNoFlag;
+						itemMail.FlagStatus = OlFlagStatus.olFlagMarked;
 				}
 			}
 		}//---------------------------------------------
@@ -329,7 +329,7 @@ namespace gTaskSync.Outlook
 				Outlook outlook = SingletonBase<Outlook>.GetInstance();
 				var FolderToDo = outlook.GetDefaultFolderToDo();
 			
-			    if (FolderToDo != null && taskFolder.FolderPath != FolderToDo.FolderPath)
+			    if (FolderToDo == null || taskFolder.FolderPath != FolderToDo.FolderPath)
 			    {
 			        item.Move(taskFolder);
 			    }
