@@ -5,6 +5,8 @@ using System.Configuration;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using Xunit;
 using GTask = Google.Apis.Tasks.v1.Data.Task;
@@ -49,9 +51,9 @@ namespace gTaskSync.Tests
             {
                 using (var form = new frmMain()) {
                     // オプション画面が始めた同期タスクだけが動く
-                    var task = Field<System.Threading.Tasks.Task>(form, "taskSync");
+                    var task = Field<Task>(form, "taskSync");
                     form.Show();
-                    Assert.Same(task, Field<System.Threading.Tasks.Task>(form, "taskSync"));
+                    Assert.Same(task, Field<Task>(form, "taskSync"));
                     form.Close();
                 }
             }, null, "OK");
@@ -80,10 +82,10 @@ namespace gTaskSync.Tests
                 Assert.Same(Field<IDictionary>(form, "dicIcon")[normal], Field<NotifyIcon>(form, "notifyIcon1").Icon);
 
                 // 作ったばかりで本体がまだ動いていない同期タスクも、取り消せば止まる
-                Field<System.Threading.CancellationTokenSource>(form, "taskSyncToken").Cancel();
-                Field<System.Threading.Tasks.Task>(form, "taskSync").Wait();
-                var task = (System.Threading.Tasks.Task)typeof(frmMain).GetMethod("createTask", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { 1 });
-                Field<System.Threading.CancellationTokenSource>(form, "taskSyncToken").Cancel();
+                Field<CancellationTokenSource>(form, "taskSyncToken").Cancel();
+                Field<Task>(form, "taskSync").Wait();
+                var task = (Task)typeof(frmMain).GetMethod("createTask", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { 1 });
+                Field<CancellationTokenSource>(form, "taskSyncToken").Cancel();
                 task.Start();
                 Assert.True(task.Wait(5000));
                 form.Close();
