@@ -24,7 +24,7 @@ namespace gTaskSync
         public event EventHandler EventDataGoogleLabelAdd;
         public event EventHandler EventDataOutlookFolderAdd;
 
-        private LinkDataList linkDateList;
+        private LinkDataList linkDataList;
         private System.ComponentModel.IContainer components;
 
         private gTaskSync.Google.Google google = LibGoogleTool.SingletonBase<gTaskSync.Google.Google>.GetInstance();
@@ -40,7 +40,7 @@ namespace gTaskSync
             cmbGoogleLabel.Text = syncDetail.GoogleLabel;
             cmbSyncWay.SelectedIndex = (int)syncDetail.SyncWay;
             cmbOutlookLabel.Text = syncDetail.OutlookLabel;
-            this.linkDateList = syncDetail.LinkDataList;
+            this.linkDataList = syncDetail.LinkDataList;
 
             this.lblSyncCount.Text = string.Format(LibGoogleTool.Properties.Resources.msg_LabelSyncCount,
                 syncDetail.LinkDataList.Count);
@@ -83,7 +83,7 @@ namespace gTaskSync
                 GoogleLabel = this.cmbGoogleLabel.Text,
                 SyncWay = (SyncWays)cmbSyncWay.SelectedIndex,
                 OutlookLabel = this.cmbOutlookLabel.Text,
-                LinkDataList = this.linkDateList,
+                LinkDataList = this.linkDataList,
             };
         }
 
@@ -102,11 +102,11 @@ namespace gTaskSync
             return true;
         }
 
-        public void SetError(Exception exeption)
+        public void SetError(Exception exception)
         {
             try
             {
-                throw exeption;
+                throw exception;
             }
             catch (GoogleLabelNotFoundException ex)
             {
@@ -152,7 +152,7 @@ namespace gTaskSync
             }
         }
 
-        private void cmbGoogleCalendarLabel_TextChanged(object sender, EventArgs e)
+        private void cmbGoogleLabel_TextChanged(object sender, EventArgs e)
         {
             this.errorProvider1.SetError(sender as Control, null);
             this.toolTip2.SetToolTip(sender as Control, (sender as ComboBox).Text);
@@ -162,7 +162,7 @@ namespace gTaskSync
             }
         }
 
-        private void cmbOutlookCalendarLabel_TextChanged(object sender, EventArgs e)
+        private void cmbOutlookLabel_TextChanged(object sender, EventArgs e)
         {
             this.errorProvider1.SetError(sender as Control, null);
             this.toolTip2.SetToolTip(sender as Control, (sender as ComboBox).Text);
@@ -316,7 +316,7 @@ namespace gTaskSync
             this.cmbOutlookLabel.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cmbOutlookLabel.FormattingEnabled = true;
             this.cmbOutlookLabel.Name = "cmbOutlookLabel";
-            this.cmbOutlookLabel.TextChanged += new System.EventHandler(this.cmbOutlookCalendarLabel_TextChanged);
+            this.cmbOutlookLabel.TextChanged += new System.EventHandler(this.cmbOutlookLabel_TextChanged);
             // 
             // cmbGoogleLabel
             // 
@@ -324,7 +324,7 @@ namespace gTaskSync
             this.cmbGoogleLabel.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cmbGoogleLabel.FormattingEnabled = true;
             this.cmbGoogleLabel.Name = "cmbGoogleLabel";
-            this.cmbGoogleLabel.TextChanged += new System.EventHandler(this.cmbGoogleCalendarLabel_TextChanged);
+            this.cmbGoogleLabel.TextChanged += new System.EventHandler(this.cmbGoogleLabel_TextChanged);
             // 
             // btnAddGoogleLabel
             // 
@@ -471,9 +471,9 @@ namespace gTaskSync
             logger.Info("Sync Start (LinkDataList)");
 
             //勘合データベースの作成
-            var linkDateList = this.LinkDataList.DeepCopy();
+            var linkDataList = this.LinkDataList.DeepCopy();
 
-            foreach (var linkData in linkDateList)
+            foreach (var linkData in linkDataList)
             {
                 //Google側、Oufloow側でデータの追加があったかどうかの確認
                 this.LinkDataList.Remove(linkData);

@@ -63,15 +63,15 @@ namespace gTaskSync
             dicIcon.Add(IconType.Sync, Properties.Resources._041_Sort);
             dicIcon.Add(IconType.Error, Properties.Resources.gTaskSyncError);
 
-            bool makeGoogleLabeFlag = false;
+            bool makeGoogleLabelFlag = false;
             if (LibGoogleTool.Properties.Settings.Default.FirstTime)
             {
                 //初回起動時
-                var authorizeFilePath = Directory.GetFiles(Path.GetTempPath(), "user.config.v2").FirstOrDefault();
-                if (authorizeFilePath != null)
+                var v2FilePath = Directory.GetFiles(Path.GetTempPath(), "user.config.v2").FirstOrDefault();
+                if (v2FilePath != null)
                     logger.Info("V2File was detected.");
 
-                if (authorizeFilePath != null)
+                if (v2FilePath != null)
                 {
                     Configuration config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.PerUserRoamingAndLocal);
 
@@ -83,10 +83,10 @@ namespace gTaskSync
 
                     // This overwrites any existing user config. Deleting the temp file afterwards
                     // means the migration happens only once.
-                    File.Copy(authorizeFilePath, config.FilePath, true);
+                    File.Copy(v2FilePath, config.FilePath, true);
 
                     //v2のファイル削除
-                    File.Delete(authorizeFilePath);
+                    File.Delete(v2FilePath);
 
                     logger.Info("V2File copy completed.");
 
@@ -109,7 +109,7 @@ namespace gTaskSync
                     LibGoogleTool.Properties.Settings.Default.InstallDate = DateTime.Today;
                     LibGoogleTool.Properties.Settings.Default.Save();
 
-                    makeGoogleLabeFlag = true;
+                    makeGoogleLabelFlag = true;
                 }
             }
 
@@ -148,7 +148,7 @@ namespace gTaskSync
                             Environment.Exit(-1);
                         }
 
-                        if (makeGoogleLabeFlag)
+                        if (makeGoogleLabelFlag)
                         {
                             //Googleラベル作成(初回起動時)
                             try
@@ -430,13 +430,13 @@ namespace gTaskSync
 
                             // Only details that synced are kept. A detail whose label is missing
                             // on either side is dropped from the saved list.
-                            var new1 = new List<SyncDetail>();
-                            foreach (var i in Properties.Settings.Default.SyncDetails)
+                            var syncedDetails = new List<SyncDetail>();
+                            foreach (var syncDetail in Properties.Settings.Default.SyncDetails)
                             {
                                 try
                                 {
-                                    i.Sync();
-                                    new1.Add(i);
+                                    syncDetail.Sync();
+                                    syncedDetails.Add(syncDetail);
                                 }
                                 catch (LibGoogleTool.GoogleLabelNotFoundException)
                                 {
@@ -447,7 +447,7 @@ namespace gTaskSync
                                     //何もしない
                                 }
                             }
-                            Properties.Settings.Default.SyncDetails = new1;
+                            Properties.Settings.Default.SyncDetails = syncedDetails;
                             Properties.Settings.Default.Save();
 
                             this.BeginInvoke(new Action(() => notifyIcon1.Icon = dicIcon[IconType.Normal]));

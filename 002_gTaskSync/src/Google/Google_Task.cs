@@ -413,11 +413,11 @@ namespace gTaskSync.Google
 		{
 			// Returns the first list whose title matches exactly; throws
 			// GoogleLabelNotFoundException when none does.
-			foreach (var calendar in GetTaskLabelList())
+			foreach (var label in GetTaskLabelList())
 			{
-				if (calendar.Title == name)
+				if (label.Title == name)
 				{
-					return calendar;
+					return label;
 				}
 			}
 

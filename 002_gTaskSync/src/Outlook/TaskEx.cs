@@ -318,18 +318,18 @@ namespace gTaskSync.Outlook
 		public static TaskEx CreateItem(TaskExBase target, MAPIFolder taskFolder)
 		{
 			// A new task item is created in the default task folder and saved before it is moved.
-			var taskExbase = (_TaskItem)OutlookBase<Outlook>.oApp.CreateItem(OlItemType.olTaskItem);
-			TaskEx item = new TaskEx(taskExbase);
+			var taskItem = (_TaskItem)OutlookBase<Outlook>.oApp.CreateItem(OlItemType.olTaskItem);
+			TaskEx item = new TaskEx(taskItem);
 			item.Read(target);
 			item.Update();
 
 			// No move is made when the item already sits in the target folder, or when the target
 			// is the default to-do folder.
-			if(((MAPIFolder)taskExbase.Parent).FolderPath != taskFolder.FolderPath){
+			if(((MAPIFolder)taskItem.Parent).FolderPath != taskFolder.FolderPath){
 				Outlook outlook = SingletonBase<Outlook>.GetInstance();
-				var FolderToDo = outlook.GetDefaultFolderToDo();
+				var folderToDo = outlook.GetDefaultFolderToDo();
 			
-			    if (FolderToDo == null || taskFolder.FolderPath != FolderToDo.FolderPath)
+			    if (folderToDo == null || taskFolder.FolderPath != folderToDo.FolderPath)
 			    {
 			        item.Move(taskFolder);
 			    }
