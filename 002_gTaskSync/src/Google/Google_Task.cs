@@ -361,21 +361,19 @@ namespace gTaskSync.Google
 						// asks the user to sign in again.
 						if (clearFlag)
 						{
-							var task = dataStore.ClearAsync();
-							task.Wait();
+							dataStore.ClearAsync().Wait();
 						}
 
 						var secrets = GoogleClientSecrets.Load(stream).Secrets;
-						var task2 = GoogleWebAuthorizationBroker.AuthorizeAsync(
+						// Result blocks until sign-in finishes; failures arrive as
+						// AggregateException, which is unwrapped below for the message.
+						credDesktop = GoogleWebAuthorizationBroker.AuthorizeAsync(
 							secrets,	
 							new[] { TasksService.Scope.Tasks},
 							"user",
 							CancellationToken.None,
 							new FileDataStore("gTaskSync")
-							);
-						// Result blocks until sign-in finishes; failures arrive as
-						// AggregateException, which is unwrapped below for the message.
-						credDesktop = task2.Result;
+							).Result;
 					}
 					break;
 				}catch(Exception e){

@@ -15,14 +15,14 @@ namespace gTaskSync.Outlook {
         public TaskExList<TaskEx> GetTaskList(MAPIFolder folder) {
             var r = new TaskExList<TaskEx>();
             foreach (var item in folder.Items) {
-                if (item is _TaskItem) {
-                    if (((_TaskItem)item).Saved) {
-                        var task = new TaskEx((_TaskItem)item);
+                if (item is _TaskItem taskItem) {
+                    if (taskItem.Saved) {
+                        var task = new TaskEx(taskItem);
                         r.Add(task);
                     }
-                } else if (item is _MailItem) {
-                    if (((_MailItem)item).Saved) {
-                        var task = new TaskEx((_MailItem)item);
+                } else if (item is _MailItem mailItem) {
+                    if (mailItem.Saved) {
+                        var task = new TaskEx(mailItem);
                         r.Add(task);
                     }
                 }
@@ -31,7 +31,7 @@ namespace gTaskSync.Outlook {
         }
 
         public MAPIFolder GetDefaultFolder() {
-            return (MAPIFolder)oNameSpace.GetDefaultFolder(OlDefaultFolders.olFolderTasks);
+            return oNameSpace.GetDefaultFolder(OlDefaultFolders.olFolderTasks);
         }
 
         /// <summary>
@@ -40,7 +40,7 @@ namespace gTaskSync.Outlook {
         /// </summary>
         public MAPIFolder GetDefaultFolderToDo() {
             try {
-                return (MAPIFolder)oNameSpace.GetDefaultFolder(OlDefaultFolders.olFolderToDo);
+                return oNameSpace.GetDefaultFolder(OlDefaultFolders.olFolderToDo);
             } catch (System.Exception e) {
                 logger.Error("GetDefaultFolderToDo was error.", e);
             }

@@ -172,7 +172,7 @@ namespace gTaskSync.Outlook
 						itemTask.StartDate = dt;
 					}
 
-					itemTask.DueDate = Util.ParseDateTimeForSet(value);
+					itemTask.DueDate = dt;
 				}
 				else
 				{

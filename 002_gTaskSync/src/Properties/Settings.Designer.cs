@@ -23,7 +23,7 @@ namespace gTaskSync.Properties
             }
             set
             {
-                this["SyncDetails"] = (global::System.Collections.Generic.List<SyncDetail>)value;
+                this["SyncDetails"] = value;
             }
         }
 
