@@ -426,7 +426,7 @@ namespace gTaskSync
 
             try
             {
-                var gItem = google.GetTaskLabelId(Properties.Settings.Default.cmbGoogleTaskLabelText);
+                google.GetTaskLabelId(Properties.Settings.Default.cmbGoogleTaskLabelText);
                 syncDetail.GoogleLabel = Properties.Settings.Default.cmbGoogleTaskLabelText;
             }
             catch (GoogleLabelNotFoundException)
@@ -461,10 +461,10 @@ namespace gTaskSync
             }
 
             var google = LibGoogleTool.SingletonBase<gTaskSync.Google.Google>.GetInstance();
-            var gItem = google.GetTaskLabelId(this.GoogleLabel);
-            var gItems = google.GetTaskList(gItem);
-            var oItem = outlook.GetTaskFolder(this.OutlookLabel);
-            var oItems = outlook.GetTaskList(oItem);
+            var gLabel = google.GetTaskLabelId(this.GoogleLabel);
+            var gItems = google.GetTaskList(gLabel);
+            var oFolder = outlook.GetTaskFolder(this.OutlookLabel);
+            var oItems = outlook.GetTaskList(oFolder);
 
             logger.Info(string.Format("Get item, G:{0}, O:{1}", gItems.Count(), oItems.Count()));
 
@@ -540,7 +540,7 @@ namespace gTaskSync
                             break;
                         case SyncWays.OnlyDownGoogle:
                             logger.Info(string.Format("GoogleEvent:{0}, Action:{1}", g.Subject, "Add Outlook"));
-                            o = gTaskSync.Outlook.TaskEx.CreateItem(g, oItem);
+                            o = gTaskSync.Outlook.TaskEx.CreateItem(g, oFolder);
                             this.LinkDataList.Add(g, o);
                             gItems.RemoveAll(x => x.EntryID == g.EntryID);
                             break;
@@ -562,7 +562,7 @@ namespace gTaskSync
                             break;
                         case SyncWays.OnlyUpOutlook:
                             logger.Info(string.Format("OutlookEvent:{0}, Action:{1}", o.Subject, "Add Google"));
-                            g = gTaskSync.Google.TaskEx.CreateItem(o, gItem);
+                            g = gTaskSync.Google.TaskEx.CreateItem(o, gLabel);
 
                             this.LinkDataList.Add(g, o);
                             oItems.RemoveAll(x => x.EntryID == o.EntryID);
@@ -587,7 +587,7 @@ namespace gTaskSync
                     case SyncWays.TowWay:
                     case SyncWays.OnlyDownGoogle:
                         logger.Info(string.Format("GoogleEvent:{0}, Action:{1}", x.Subject, "Add Outlook"));
-                        var oItemx = gTaskSync.Outlook.TaskEx.CreateItem(x, oItem);
+                        var oItemx = gTaskSync.Outlook.TaskEx.CreateItem(x, oFolder);
                         this.LinkDataList.Add(x, oItemx);
                         oItemx.Dispose();
                         break;
@@ -611,7 +611,7 @@ namespace gTaskSync
                     case SyncWays.TowWay:
                     case SyncWays.OnlyUpOutlook:
                         logger.Info(string.Format("OutlookEvent:{0}, Action:{1}", y.Subject, "Add Google"));
-                        var gItemy = gTaskSync.Google.TaskEx.CreateItem(y, gItem);
+                        var gItemy = gTaskSync.Google.TaskEx.CreateItem(y, gLabel);
                         this.LinkDataList.Add(gItemy, y);
                         break;
                     case SyncWays.OnlyDownGoogle:

@@ -35,19 +35,19 @@ namespace gTaskSync.Google
 		private static readonly ILog logger = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
 
 		private global::Google.Apis.Tasks.v1.Data.Task item;
-		private TaskList task;
+		private TaskList taskList;
 
 		//---------------------------------------------
 		/// <summary>
 		/// コンストラクタ
 		/// </summary>
 		/// <param name="myItem">タスク項目</param>
-		/// <param name="myTask">所属するタスクラベル</param>
+		/// <param name="myTaskList">所属するタスクラベル</param>
 		//---------------------------------------------
-		public TaskEx(global::Google.Apis.Tasks.v1.Data.Task myItem, TaskList myTask)
+		public TaskEx(global::Google.Apis.Tasks.v1.Data.Task myItem, TaskList myTaskList)
 		{
 			item = myItem;
-			task = myTask;
+			taskList = myTaskList;
 		}//---------------------------------------------
 
 		//---------------------------------------------
@@ -214,7 +214,7 @@ namespace gTaskSync.Google
 					// Only a Get answered with Not Found is taken to mean the stored task is gone,
 					// so the item is inserted again under a new id; after any other failure the
 					// update is tried below.
-					Google.Service.Tasks.Get(task.Id, EntryID).Execute();
+					Google.Service.Tasks.Get(taskList.Id, EntryID).Execute();
 				}
 				catch (Exception e)
 				{
@@ -228,11 +228,11 @@ namespace gTaskSync.Google
 				{
 					// The returned task replaces the local one so EntryID picks up the id the
 					// service assigned.
-					item = Google.Service.Tasks.Insert(item, task.Id).Execute();
+					item = Google.Service.Tasks.Insert(item, taskList.Id).Execute();
 				}
 				else
 				{
-					Google.Service.Tasks.Update(item, task.Id, EntryID).Execute();
+					Google.Service.Tasks.Update(item, taskList.Id, EntryID).Execute();
 				}
 			}
 			catch (Exception e)
@@ -245,7 +245,7 @@ namespace gTaskSync.Google
 		//---------------------------------------------
 		public override void Delete()
 		{
-			Google.Service.Tasks.Delete(task.Id, EntryID).Execute();
+			Google.Service.Tasks.Delete(taskList.Id, EntryID).Execute();
 		}//---------------------------------------------
 
 		//---------------------------------------------
@@ -273,15 +273,15 @@ namespace gTaskSync.Google
 		/// Item を作成し、指定した項目の内容で登録する
 		/// </summary>
 		/// <param name="target">元の項目</param>
-		/// <param name="task">登録するタスクラベル</param>
+		/// <param name="taskList">登録するタスクラベル</param>
 		/// <returns></returns>
 		//---------------------------------------------
-		public static TaskEx CreateItem(TaskExBase target, TaskList task)
+		public static TaskEx CreateItem(TaskExBase target, TaskList taskList)
 		{
 			// Creates a new online task copied from target and stores it in the given list right
 			// away.
 			var newTask = new global::Google.Apis.Tasks.v1.Data.Task();
-			TaskEx item = new TaskEx(newTask, task);
+			TaskEx item = new TaskEx(newTask, taskList);
 			item.Read(target);
 			item.Update();
 
@@ -470,14 +470,14 @@ namespace gTaskSync.Google
 		/// <summary>
 		/// 指定したラベルからタスク項目を取得する
 		/// </summary>
-		/// <param name="task"></param>
+		/// <param name="taskList"></param>
 		/// <returns></returns>
 		//---------------------------------------------
-		public TaskExList<TaskEx> GetTaskList(TaskList task)
+		public TaskExList<TaskEx> GetTaskList(TaskList taskList)
 		{
 			var ret = new TaskExList<TaskEx>();
 
-			var query = Service.Tasks.List(task.Id);
+			var query = Service.Tasks.List(taskList.Id);
 			query.MaxResults = 100;
 			// Completed tasks are requested too, so completion state can be synced.
 			query.ShowCompleted = true;
@@ -494,7 +494,7 @@ namespace gTaskSync.Google
 
 				foreach (var entry in feed.Items)
 				{
-					var item = new TaskEx(entry, task);
+					var item = new TaskEx(entry, taskList);
 
 					if (item.IsEmpty())
 					{
